@@ -156,7 +156,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
+        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>()
         {
@@ -478,7 +478,7 @@ namespace UnityEngine
             {
                 foreach (Transform child in gameObject.transform.children.ToArray())
                     DestroyNow(child.gameObject);
-                foreach (Component component in gameObject.components)
+                foreach (Component component in gameObject.components.ToArray())
                     DestroyNow(component);
                 gameObject.transform.SetParent(null, false);
             }
