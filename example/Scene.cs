@@ -102,7 +102,7 @@ public class Scene
         knifeControl.listLevels = new List<DataLevel>
         {
             Level("Easy 1", DataLevel.TMode.Esay, 5, 0, 0, 0, false),
-            Level("Easy 2", DataLevel.TMode.Esay, 6, 1, 0, 0, false),
+            Level("Easy 2", DataLevel.TMode.Esay, 6, 2, 0, 0, false),
             Level("Easy 3", DataLevel.TMode.Esay, 6, 0, 0, 0, true),
             Level("Normal 1", DataLevel.TMode.Normal, 7, 0, 1, 0, false),
             Level("Normal 2", DataLevel.TMode.Normal, 7, 0, 0, 3, false),

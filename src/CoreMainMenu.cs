@@ -164,15 +164,15 @@ public class CoreMainMenu : WindowManager
 
     void DoubleBonusControl()
     {
-        // Only the Seconds component is tested, so for a remaining time such as 2:00 it reads 0
-        // and hides the timer.
-        if (Globals.Instance.coreWorldTime.listDataTime[0].result.Seconds <= 0)
+        // The whole time left is tested; premium ends with the bonus.
+        if (Globals.Instance.coreWorldTime.listDataTime[0].result.TotalSeconds <= 0)
         {
             txtTimerBoudleBonus.enabled = false;
 
             if (activateDoubleBonus)
             {
                 activateDoubleBonus = false;
+                Globals.Instance.coreProfile.premium = false;
                 Globals.Instance.Save();
             }
         }
@@ -200,12 +200,11 @@ public class CoreMainMenu : WindowManager
     }
 
     /// <summary>
-    /// Timer slot 1 is the free knife cooldown; a request is ignored while its Seconds component is
-    /// above zero.
+    /// Timer slot 1 is the free knife cooldown; a request is ignored while any time is left.
     /// </summary>
     public void CellFreeKnife()
     {
-        if (Globals.Instance.coreWorldTime.listDataTime[1].result.Seconds > 0)
+        if (Globals.Instance.coreWorldTime.listDataTime[1].result.TotalSeconds > 0)
             return;
         
         if (!Globals.Instance.coreProfile.adblock)
@@ -251,9 +250,7 @@ public class CoreMainMenu : WindowManager
 
     void FreeKnfieControl()
     {
-        // Hours are not counted, so with exactly whole hours left, e.g. 5:00:00, the timer is
-        // hidden.
-        if (Globals.Instance.coreWorldTime.listDataTime[1].result.Minutes * 60 + Globals.Instance.coreWorldTime.listDataTime[1].result.Seconds > 0)
+        if (Globals.Instance.coreWorldTime.listDataTime[1].result.TotalSeconds > 0)
         {
             txtTimerFreeKnife.enabled = true;
             // Fields are not zero-padded, e.g. 3:5:7.

@@ -14,19 +14,20 @@ namespace SYSAZA.Utility
         public void RefreshTimer(int id, int seconds)
         {
             listDataTime[id].end = DateTime.UtcNow.AddSeconds(seconds).Ticks;
+            listDataTime[id].result = TimeSpan.FromSeconds(seconds);
         }
 
         /// <summary>
-        /// result is the time left in whole seconds, rounded up; at the end it is zero and the timer stops.
+        /// result is the time left; at the end it is zero and the timer stops.
         /// </summary>
         public void CoreUpdate()
         {
             foreach (DataTime dataTime in listDataTime)
             {
-                double left = TimeSpan.FromTicks(dataTime.end - DateTime.UtcNow.Ticks).TotalSeconds;
-                if (dataTime.start && left > 0)
+                TimeSpan left = TimeSpan.FromTicks(dataTime.end - DateTime.UtcNow.Ticks);
+                if (dataTime.start && left > TimeSpan.Zero)
                 {
-                    dataTime.result = TimeSpan.FromSeconds(Math.Ceiling(left));
+                    dataTime.result = left;
                 }
                 else
                 {
