@@ -83,7 +83,7 @@ public class Host
         {
             foreach (Button button in part.GetComponentsInChildren<Button>())
             {
-                if (button.gameObject.name == name)
+                if (button.gameObject.name.Replace("(Clone)", "") == name)
                     shown.Add(button);
             }
         }

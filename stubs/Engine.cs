@@ -11,8 +11,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
         internal bool destroyed;
+
+        public virtual string name { get; set; }
 
         public static implicit operator bool(Object obj)
         {
@@ -156,6 +157,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>()
@@ -286,6 +288,12 @@ namespace UnityEngine
             public double time;
         }
 
+        class Later
+        {
+            public Action action;
+            public int frame;
+        }
+
         class Doomed
         {
             public Object target;
@@ -295,7 +303,8 @@ namespace UnityEngine
         internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static List<Routine> routines = new List<Routine>();
         static List<Doomed> doomed = new List<Doomed>();
-        static List<Action> nextFrame = new List<Action>();
+        static List<Later> nextFrame = new List<Later>();
+        static bool stepping;
 
         /// <summary>Set by Application.Quit; the host ends when it sees it.</summary>
         public static bool quit;
@@ -340,10 +349,15 @@ namespace UnityEngine
             Input.pressedKeys.Clear();
             Input.pressedPointer = false;
 
-            List<Action> actions = nextFrame;
-            nextFrame = new List<Action>();
-            foreach (Action action in actions)
-                action();
+            stepping = true;
+            foreach (Later later in nextFrame.ToArray())
+            {
+                if (later.frame <= Time.frameCount)
+                {
+                    nextFrame.Remove(later);
+                    later.action();
+                }
+            }
 
             foreach (MonoBehaviour behaviour in behaviours.ToArray())
             {
@@ -375,11 +389,19 @@ namespace UnityEngine
             }
             Input.downKeys.Clear();
             Input.downPointer = false;
+            stepping = false;
         }
 
+        /// <summary>
+        /// Runs the action on the frame after this one; what the host does between frames belongs to the
+        /// frame that comes.
+        /// </summary>
         internal static void NextFrame(Action action)
         {
-            nextFrame.Add(action);
+            Later later = new Later();
+            later.action = action;
+            later.frame = Time.frameCount + (stepping ? 1 : 2);
+            nextFrame.Add(later);
         }
 
         static bool Live(MonoBehaviour behaviour)
