@@ -65,9 +65,9 @@ public class Shop : WindowControl
         MonoBehaviourSingleton<Database>.Instance.listKnife[idBuy].buy = true;
 
         Globals.Instance.coreProfile.money -= MonoBehaviourSingleton<Database>.Instance.listKnife[idBuy].cost;
-        Globals.Instance.Save();
         currentIdKnife = idBuy;
         Globals.Instance.coreProfile.currentKnife = idBuy;
+        Globals.Instance.Save();
         MonoBehaviourSingleton<KnifeControl>.Instance.SetSkin(MonoBehaviourSingleton<Database>.Instance.listKnife[idBuy].prefab);
         // The list is rebuilt so the rows show the new owned and equipped state.
         InitList();

@@ -21,6 +21,8 @@ public class JobTests : GameTest
 
         Assert.Contains("Coins: 42", host.Opening);
         Assert.Contains("MainMenu: Best Hit: 7  Best Stage: 3", host.Opening);
+        Assert.DoesNotContain("Shop:", host.Opening);
+        Assert.DoesNotContain("Bank:", host.Opening);
         Assert.Contains("Sound Icon(sound off)", host.Opening);
         Assert.Contains("skin knife2, knife held", host.Opening);
         Assert.DoesNotContain("sound:", host.Opening);
@@ -112,19 +114,21 @@ public class JobTests : GameTest
     [Fact]
     public void J8_RespawnForCoinsReplaysTheLevel()
     {
+        Random.InitState(2);
         ToStageFour();
         scene.globals.coreProfile.money = 10;
         string level = scene.knifeControl.currentLevelObj.name;
         Play(Throws(2, "knife"));
         string log = Play("wait 1");
         Assert.Contains("Respawn: Cost: 10  [Pay]  [Watch]  [Close]", log);
+        GameObject crack = scene.knifeControl.currentLevelData.listCrack[0];
 
         log = Play("click Pay");
         Assert.Contains("Coins: 0", log);
         Assert.Contains("Gameplay: Hits: 1  Stage: Stage 4  Icon(knife) x7", log);
         Assert.Equal(level, scene.knifeControl.currentLevelObj.name);
         Assert.Empty(scene.knifeControl.listKnifeBuffer);
-        Assert.Empty(scene.knifeControl.currentLevelData.listCrack);
+        Assert.False(crack);
     }
 
     [Fact]
@@ -170,6 +174,7 @@ public class JobTests : GameTest
         log = Play("click Knife 2");
         Assert.Contains("Bank:", log);
         Assert.DoesNotContain("Shop:", log);
+        Assert.Contains("skin knife0", new Host(folder).Opening);
     }
 
     [Fact]
@@ -237,11 +242,9 @@ public class JobTests : GameTest
     {
         scene.globals.coreProfile.money = 20;
         StandInStore.pays = true;
-        Play("click Bank", "click Adblock", "click Close");
-        Play("click Shop", "click Knife 1", "click Okey", "click Close", "click Sound", "click DoubleBonus", "click FreeKnife");
-        Play("click Play");
+        Play("click Bank", "click Adblock", "click Close", "click Sound", "click DoubleBonus", "click FreeKnife", "click Play");
         Play(Throws(2, "knife"));
-        Play("wait 1", "click Home");
+        Play("wait 1", "click Home", "click Shop", "click Knife 1", "click Okey");
 
         host = new Host(folder);
         string log = Play("wait 0.1");
