@@ -131,12 +131,12 @@ public class CoreMainMenu : WindowManager
     }
 
     /// <summary>
-    /// Closing without a reward removes only the reward handler; OnClose stays subscribed on this
-    /// ad object.
+    /// Closing without a reward removes both handlers from the shared ad object.
     /// </summary>
     void OnClose(object sender, System.EventArgs e)
     {
         getReward.OnAdRewarded -= OnActiveteDoubleBonus;
+        getReward.OnAdClosed -= OnClose;
         Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
     }
 
@@ -223,6 +223,7 @@ public class CoreMainMenu : WindowManager
     void OnCloseFreeKnife(object sender, System.EventArgs e)
     {
         getReward.OnAdRewarded -= OnActiveteFreeKnife;
+        getReward.OnAdClosed -= OnCloseFreeKnife;
         Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
     }
 

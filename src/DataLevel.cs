@@ -69,7 +69,7 @@ public class DataLevel : MonoBehaviour
         if (!vulcan)
             Instantiate(prefabExplosion, prefabExplosion.transform.position, Quaternion.identity);
         else
-            Instantiate(prefabExplosionVulcan, prefabExplosion.transform.position, Quaternion.identity);
+            Instantiate(prefabExplosionVulcan, prefabExplosionVulcan.transform.position, Quaternion.identity);
         Core.Instance.CoreAudio.PlayOneShot(SYSAZA.Audio.CoreAudio.DataSound.TType.Destroy);
         foreach (Knife currentKnife in listKnife)
             Destroy(currentKnife.gameObject);

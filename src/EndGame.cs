@@ -85,6 +85,7 @@ public class EndGame : WindowControl
     void OnClose(object sender, System.EventArgs e)
     {
         getReward.OnAdRewarded -= OnActivateBonus;
+        getReward.OnAdClosed -= OnClose;
         Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
     }
 

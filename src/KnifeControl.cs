@@ -84,6 +84,7 @@ public class KnifeControl : MonoBehaviourSingleton<KnifeControl>
         currentHit = 0;
         currentStep = 0;
         typeMode = DataLevel.TMode.Esay;
+        currentListLevels.Clear();
         counterBoss = 0;
         firstSpawning = false;
         circleObject.SetActive(true);

@@ -107,6 +107,7 @@ public class Respawn : SYSAZA.UI.WindowControl
     void OnClose(object sender, System.EventArgs e)
     {
         getReward.OnAdRewarded -= ComplateReward;
+        getReward.OnAdClosed -= OnClose;
         Destroy(SYSAZA.MonoBehaviourSingleton<SYSAZA.Core>.Instance.DialogApp.GetWindow(TTypeWindow.Ads).gameObject);
     }
 

@@ -113,13 +113,17 @@ public class RuleTests : GameTest
     [Fact]
     public void RestartBeginsANewRunAfterItsDelay()
     {
-        Play("click Play");
+        ToStageFour();
         Play(Throws(2, "knife"));
-        Play("wait 1");
+        Play("wait 1", "click Close", "wait 0.1");
 
         Assert.DoesNotContain("Gameplay:", Play("click Restart", "wait 1"));
         string log = Play("wait 0.5");
         Assert.Contains("Gameplay: Hits: 0  Stage: Stage 1", log);
         Assert.Equal(2, scene.gameManager.sessionGame);
+
+        // The new run draws from Easy again, not from the last run's leftover levels.
+        Play("key H", "wait 0.5");
+        Assert.Equal(DataLevel.TMode.Esay, scene.knifeControl.currentLevelData.type);
     }
 }
