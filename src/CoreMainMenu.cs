@@ -63,7 +63,7 @@ public class CoreMainMenu : WindowManager
 
    void StartSound()
     {
-        SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.SwitchWindow);
+        Core.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.SwitchWindow);
     }
 
     private void PurchaseManager_OnPurchaseNonConsumable(PurchaseEventArgs args)
@@ -72,7 +72,7 @@ public class CoreMainMenu : WindowManager
         {
             Globals.Instance.coreProfile.adblock = true;
             Globals.Instance.Save();
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.Buy);
+            Core.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.Buy);
             
         }
     }
@@ -104,7 +104,7 @@ public class CoreMainMenu : WindowManager
         // listBank must hold at least six entries, one for each add_money id from 0 to 5.
         Globals.Instance.coreProfile.money += Database.Instance.listBank[id];
         Globals.Instance.Save();
-        SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.Buy);
+        Core.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.Buy);
 
     }
 
@@ -119,10 +119,10 @@ public class CoreMainMenu : WindowManager
 
         if (!Globals.Instance.coreProfile.adblock)
         {
-            getReward = SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAdMob.CellRewardAdv();
+            getReward = Core.Instance.CoreAdMob.CellRewardAdv();
             getReward.OnAdRewarded += OnActiveteDoubleBonus;
             getReward.OnAdClosed += OnClose;
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.CellWindow(WindowControl.TTypeWindow.Ads, false);
+            Core.Instance.DialogApp.CellWindow(WindowControl.TTypeWindow.Ads, false);
         }
         else
         {
@@ -137,7 +137,7 @@ public class CoreMainMenu : WindowManager
     {
         getReward.OnAdRewarded -= OnActiveteDoubleBonus;
         getReward.OnAdClosed -= OnClose;
-        Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
+        Destroy(Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
     }
 
     private void OnActiveteDoubleBonus(object sender, Reward e)
@@ -150,7 +150,7 @@ public class CoreMainMenu : WindowManager
         getReward.OnAdRewarded -= OnActiveteDoubleBonus;
         getReward.OnAdClosed -= OnClose;
 
-        Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
+        Destroy(Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
         Globals.Instance.Save();
     }
 
@@ -209,10 +209,10 @@ public class CoreMainMenu : WindowManager
         
         if (!Globals.Instance.coreProfile.adblock)
         {
-            getReward = SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAdMob.CellRewardAdv();
+            getReward = Core.Instance.CoreAdMob.CellRewardAdv();
             getReward.OnAdRewarded += OnActiveteFreeKnife;
             getReward.OnAdClosed += OnCloseFreeKnife;
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.CellWindow(WindowControl.TTypeWindow.Ads, false);
+            Core.Instance.DialogApp.CellWindow(WindowControl.TTypeWindow.Ads, false);
         }
         else
         {
@@ -224,7 +224,7 @@ public class CoreMainMenu : WindowManager
     {
         getReward.OnAdRewarded -= OnActiveteFreeKnife;
         getReward.OnAdClosed -= OnCloseFreeKnife;
-        Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
+        Destroy(Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
     }
 
     private void OnActiveteFreeKnife(object sender, Reward e)
@@ -236,7 +236,7 @@ public class CoreMainMenu : WindowManager
         getReward.OnAdRewarded -= OnActiveteFreeKnife;
         getReward.OnAdClosed -= OnCloseFreeKnife;
 
-        Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
+        Destroy(Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
     }
 
     void ActivateFreeKnife()

@@ -34,7 +34,7 @@ public class EndGame : WindowControl
             buttonDoubleBonus.SetActive(false);
         }
 
-        SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.EndGame);
+        Core.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.EndGame);
     }
 
     public void Home()
@@ -53,7 +53,7 @@ public class EndGame : WindowControl
         KnifeControl.Instance.circleAnimator.SetTrigger("Reload");
         GetComponent<Animator>().SetBool("Enable", false);
         yield return new WaitForSeconds(0.2f);
-        SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.Switch);
+        Core.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.Switch);
         yield return new WaitForSeconds(1f);
         GameManager.Instance.Play();
 
@@ -68,13 +68,13 @@ public class EndGame : WindowControl
             // cleared.
             if (getReward != null)
                 return;
-            getReward = SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAdMob.CellRewardAdv();
+            getReward = Core.Instance.CoreAdMob.CellRewardAdv();
             getReward.OnAdRewarded += OnActivateBonus;
             getReward.OnAdClosed += OnClose;
             // The button is hidden when the ad opens, so it stays hidden even if no reward is
             // granted.
             buttonDoubleBonus.SetActive(false);
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.CellWindow(WindowControl.TTypeWindow.Ads, false);
+            Core.Instance.DialogApp.CellWindow(WindowControl.TTypeWindow.Ads, false);
         }
         else
         {
@@ -86,7 +86,7 @@ public class EndGame : WindowControl
     {
         getReward.OnAdRewarded -= OnActivateBonus;
         getReward.OnAdClosed -= OnClose;
-        Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
+        Destroy(Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
     }
 
     private void OnActivateBonus(object sender, Reward e)
@@ -98,7 +98,7 @@ public class EndGame : WindowControl
         getReward.OnAdRewarded -= OnActivateBonus;
         getReward.OnAdClosed -= OnClose;
 
-        Destroy(SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
+        Destroy(Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Ads).gameObject);
     }
 
     void Activate()

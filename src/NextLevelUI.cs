@@ -21,7 +21,7 @@ public class NextLevelUI : WindowControl
     {
         StartCoroutine(DelayNextLevel());
         if (boss) {
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.Boss);
+            Core.Instance.CoreAudio.PlayOneShot(CoreAudio.DataSound.TType.Boss);
         }
     }
 
@@ -36,8 +36,8 @@ public class NextLevelUI : WindowControl
             // InitListKnife read the new step and knife count.
             KnifeControl.Instance.NextLevel();
             KnifeControl.Instance.circleAnimator.SetTrigger("Start");
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Gameplay).GetComponent<GamePlay>().ReCheckLevels();
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Gameplay).GetComponent<GamePlay>().InitListKnife(KnifeControl.Instance.currentLevelData.maxKnife);
+            Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Gameplay).GetComponent<GamePlay>().ReCheckLevels();
+            Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Gameplay).GetComponent<GamePlay>().InitListKnife(KnifeControl.Instance.currentLevelData.maxKnife);
 
         }
         else
@@ -47,8 +47,8 @@ public class NextLevelUI : WindowControl
             yield return new WaitForSeconds(1f);
             KnifeControl.Instance.NextLevel();
             KnifeControl.Instance.circleAnimator.SetTrigger("Start");
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Gameplay).GetComponent<GamePlay>().ReCheckLevels();
-            SYSAZA.MonoBehaviourSingleton<Core>.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Gameplay).GetComponent<GamePlay>().InitListKnife(KnifeControl.Instance.currentLevelData.maxKnife);
+            Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Gameplay).GetComponent<GamePlay>().ReCheckLevels();
+            Core.Instance.DialogApp.GetWindow(WindowControl.TTypeWindow.Gameplay).GetComponent<GamePlay>().InitListKnife(KnifeControl.Instance.currentLevelData.maxKnife);
 
         }
 

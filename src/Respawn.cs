@@ -68,10 +68,10 @@ public class Respawn : SYSAZA.UI.WindowControl
             if (getReward != null)
                 return;
 
-            getReward = SYSAZA.MonoBehaviourSingleton<SYSAZA.Core>.Instance.CoreAdMob.CellRewardAdv();
+            getReward = Core.Instance.CoreAdMob.CellRewardAdv();
             getReward.OnAdRewarded += ComplateReward;
             getReward.OnAdClosed += OnClose;
-            SYSAZA.MonoBehaviourSingleton<SYSAZA.Core>.Instance.DialogApp.CellWindow(TTypeWindow.Ads, false);
+            Core.Instance.DialogApp.CellWindow(TTypeWindow.Ads, false);
         }
         else
         {
@@ -101,14 +101,14 @@ public class Respawn : SYSAZA.UI.WindowControl
     {
         ShowState(false);
         yield return null;
-        SYSAZA.MonoBehaviourSingleton<SYSAZA.Core>.Instance.DialogApp.CellWindow(TTypeWindow.EndGame, false);
+        Core.Instance.DialogApp.CellWindow(TTypeWindow.EndGame, false);
     }
 
     void OnClose(object sender, System.EventArgs e)
     {
         getReward.OnAdRewarded -= ComplateReward;
         getReward.OnAdClosed -= OnClose;
-        Destroy(SYSAZA.MonoBehaviourSingleton<SYSAZA.Core>.Instance.DialogApp.GetWindow(TTypeWindow.Ads).gameObject);
+        Destroy(Core.Instance.DialogApp.GetWindow(TTypeWindow.Ads).gameObject);
     }
 
     void ComplateReward(object sender, GoogleMobileAds.Api.Reward e)
@@ -118,7 +118,7 @@ public class Respawn : SYSAZA.UI.WindowControl
         getReward.OnAdRewarded -= ComplateReward;
         getReward.OnAdClosed -= OnClose;
         GameManager.Instance.sessionRespawn++;
-        Destroy(SYSAZA.MonoBehaviourSingleton<SYSAZA.Core>.Instance.DialogApp.GetWindow(TTypeWindow.Ads).gameObject);
+        Destroy(Core.Instance.DialogApp.GetWindow(TTypeWindow.Ads).gameObject);
     }
     
 }

@@ -12,7 +12,7 @@ public class Shop : WindowControl
         // The saved knife index is used directly as a position in listKnife, so it must be within
         // that list's range.
         currentIdKnife = Globals.Instance.coreProfile.currentKnife;
-        MonoBehaviourSingleton<KnifeControl>.Instance.SetSkin(MonoBehaviourSingleton<Database>.Instance.listKnife[currentIdKnife].prefab);
+        KnifeControl.Instance.SetSkin(Database.Instance.listKnife[currentIdKnife].prefab);
     }
 
     public override void Open()
@@ -36,7 +36,7 @@ public class Shop : WindowControl
                 Destroy(listKnifeUI[i].gameObject);
         }
         listKnifeUI = new List<DataKnifeUI>();
-        for (int i = 0; i < MonoBehaviourSingleton<Database>.Instance.listKnife.Count; i++)
+        for (int i = 0; i < Database.Instance.listKnife.Count; i++)
         {
             GameObject instantiateObject = Instantiate(prefabKnife, contentList) as GameObject;
             bool isCurrent = false;
@@ -45,7 +45,7 @@ public class Shop : WindowControl
                 isCurrent = true;
             DataKnifeUI dataKnifeUI = instantiateObject.GetComponent<DataKnifeUI>();
             // Every knife prefab needs a SpriteRenderer, because the row icon is taken from it.
-            dataKnifeUI.Initialization(MonoBehaviourSingleton<Database>.Instance.listKnife[i].buy, MonoBehaviourSingleton<Database>.Instance.listKnife[i].cost, MonoBehaviourSingleton<Database>.Instance.listKnife[i].id, this, MonoBehaviourSingleton<Database>.Instance.listKnife[i].prefab.GetComponent<SpriteRenderer>().sprite, isCurrent);
+            dataKnifeUI.Initialization(Database.Instance.listKnife[i].buy, Database.Instance.listKnife[i].cost, Database.Instance.listKnife[i].id, this, Database.Instance.listKnife[i].prefab.GetComponent<SpriteRenderer>().sprite, isCurrent);
             listKnifeUI.Add(dataKnifeUI);
         }
     }
@@ -62,15 +62,15 @@ public class Shop : WindowControl
     /// </summary>
     public void Buy()
     {
-        MonoBehaviourSingleton<Database>.Instance.listKnife[idBuy].buy = true;
+        Database.Instance.listKnife[idBuy].buy = true;
 
-        Globals.Instance.coreProfile.money -= MonoBehaviourSingleton<Database>.Instance.listKnife[idBuy].cost;
+        Globals.Instance.coreProfile.money -= Database.Instance.listKnife[idBuy].cost;
         currentIdKnife = idBuy;
         Globals.Instance.coreProfile.currentKnife = idBuy;
         Globals.Instance.Save();
-        MonoBehaviourSingleton<KnifeControl>.Instance.SetSkin(MonoBehaviourSingleton<Database>.Instance.listKnife[idBuy].prefab);
+        KnifeControl.Instance.SetSkin(Database.Instance.listKnife[idBuy].prefab);
         // The list is rebuilt so the rows show the new owned and equipped state.
         InitList();
-        MonoBehaviourSingleton<SYSAZA.Core>.Instance.CoreAudio.PlayOneShot(SYSAZA.Audio.CoreAudio.DataSound.TType.Buy);
+        Core.Instance.CoreAudio.PlayOneShot(SYSAZA.Audio.CoreAudio.DataSound.TType.Buy);
     }
 }
