@@ -57,7 +57,7 @@ public class Knife : MonoBehaviour
             trailWorld.enabled = false;
 
 
-            GameObject currentFX = Instantiate(hitEffect[UnityEngine.Random.Range(0, hitEffect.Count)],
+            Instantiate(hitEffect[UnityEngine.Random.Range(0, hitEffect.Count)],
                      collision.contacts[0].point, Quaternion.LookRotation(-transform.forward, Vector3.forward));
 
             // Range(1, 100) gives 1 to 99, so a crack appears 70 times in 99.
@@ -80,7 +80,7 @@ public class Knife : MonoBehaviour
             {
                 // Gravity lets the failed knife drop off the screen.
                 localRig.gravityScale = 1;
-                GameObject fail = Instantiate(hitFailEffect, collision.transform);
+                Instantiate(hitFailEffect, collision.transform);
                 GameManager.Instance.Fail();
                 events = true;
             }

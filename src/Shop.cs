@@ -38,7 +38,7 @@ public class Shop : WindowControl
         listKnifeUI = new List<DataKnifeUI>();
         for (int i = 0; i < Database.Instance.listKnife.Count; i++)
         {
-            GameObject instantiateObject = Instantiate(prefabKnife, contentList) as GameObject;
+            GameObject instantiateObject = Instantiate(prefabKnife, contentList);
             bool isCurrent = false;
             // A knife's list position serves as its id when marking the equipped row.
             if (currentIdKnife == i)

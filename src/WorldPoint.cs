@@ -4,7 +4,7 @@ public class WorldPoint : MonoBehaviour
 {
     public void DestroyPoint()
     {
-        GameObject instantiateObject = Instantiate(prefabExplosion, transform) as GameObject;
+        GameObject instantiateObject = Instantiate(prefabExplosion, transform);
 
         // The explosion is centred on the point as its child, so it is removed along with it.
         instantiateObject.transform.localPosition = Vector3.zero;
