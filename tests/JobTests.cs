@@ -7,7 +7,7 @@ using Xunit;
 public class JobTests : GameTest
 {
     [Fact]
-    public void J1_StartShowsTheSavedProfileAndSkin()
+    public void StartShowsTheSavedProfileAndSkin()
     {
         scene.globals.coreProfile.money = 42;
         scene.globals.coreProfile.hit = 7;
@@ -29,7 +29,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J2_PlayShowsTheHudAndTheFirstLevel()
+    public void PlayShowsTheHudAndTheFirstLevel()
     {
         string log = Play("click Play");
 
@@ -40,7 +40,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J3_AKnifeSticksInTheWood()
+    public void AKnifeSticksInTheWood()
     {
         Play("click Play", "tap");
         string log = Play("hit circle");
@@ -52,7 +52,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J4_AllKnivesInClearTheStage()
+    public void AllKnivesInClearTheStage()
     {
         Play("click Play");
         string log = Play(Throws(5));
@@ -68,7 +68,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J5_AllVulcansHitBreakTheLevel()
+    public void AllVulcansHitBreakTheLevel()
     {
         LevelFirst("Normal 2");
         Play("click Play", "tap", "hit vulcan", "hit vulcan");
@@ -84,7 +84,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J6_AnAppleGivesACoin()
+    public void AnAppleGivesACoin()
     {
         LevelFirst("Easy 2");
         string log = Play("click Play", "tap", "hit apple");
@@ -97,7 +97,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J7_AKnifeIntoAKnifeEndsTheRun()
+    public void AKnifeIntoAKnifeEndsTheRun()
     {
         scene.gameManager.sessionAdv = 4;
         Play("click Play");
@@ -112,7 +112,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8_RespawnForCoinsReplaysTheLevel()
+    public void RespawnForCoinsReplaysTheLevel()
     {
         Random.InitState(2);
         ToStageFour();
@@ -132,7 +132,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J9_EndGameDoublesTheRunsCoinsAndGoesHome()
+    public void EndGameDoublesTheRunsCoinsAndGoesHome()
     {
         Play("click Play");
         scene.gameManager.sessionMoney = 3;
@@ -152,7 +152,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_ShopBuysAndEquipsAKnife()
+    public void ShopBuysAndEquipsAKnife()
     {
         scene.globals.coreProfile.money = 10;
         string log = Play("click Shop");
@@ -178,7 +178,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_TheBankAsksTheStoreWhichAnswersUnpaid()
+    public void TheBankAsksTheStoreWhichAnswersUnpaid()
     {
         Play("click Bank");
         string log = Play("click Pack 2", "click Adblock");
@@ -190,7 +190,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_DoubleBonusRunsForItsTime()
+    public void DoubleBonusRunsForItsTime()
     {
         string log = Play("click DoubleBonus");
         Assert.Contains("ad: rewarded video shown", log);
@@ -203,7 +203,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_FreeKnifeStartsADayLongCountdown()
+    public void FreeKnifeStartsADayLongCountdown()
     {
         Play("click FreeKnife");
         Assert.Contains("Free Knife: 23:59:59", Play("wait 0.1"));
@@ -211,7 +211,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_SoundOffIsSilent()
+    public void SoundOffIsSilent()
     {
         string log = Play("click Sound");
         Assert.Contains("Sound Icon(sound off)", log);
@@ -222,7 +222,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_RatingIsAskedAfterManyGames()
+    public void RatingIsAskedAfterManyGames()
     {
         scene.gameManager.sessionGame = 15;
         Play("click Play");
@@ -238,7 +238,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_TheProfileSurvivesARestart()
+    public void TheProfileSurvivesARestart()
     {
         scene.globals.coreProfile.money = 20;
         StandInStore.pays = true;
@@ -261,7 +261,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_ExitQuitsTheGame()
+    public void ExitQuitsTheGame()
     {
         Assert.Contains("The game quits.", Play("click Exit"));
         Assert.True(host.quit);
